@@ -77,6 +77,11 @@ public class ProjectileMovement : NetworkBehaviour
             {
                 rb.AddExplosionForce(ammoTypeDetails.explosionStrength, transform.position, ammoTypeDetails.explosionRadius);
             }
+            EnemyController enemy = item.GetComponent<EnemyController>();
+            if(enemy != null)
+            {
+                enemy.UpdateHealth(ammoTypeDetails.damage);
+            }
         }
 
         // The fragment type replaces ammoTypeDetails before cloning, so each Instantiate copy of

@@ -69,6 +69,7 @@ public class ShootProjectile : NetworkBehaviour
             projectileMovement.ammoTypeDetails.xplosionParticleFX = projectileType.Value.xplosionParticleFX;
             projectileMovement.ammoTypeDetails.explosionRadius = projectileType.Value.explosionRadius;
             projectileMovement.ammoTypeDetails.explosionStrength = projectileType.Value.explosionStrength;
+            projectileMovement.ammoTypeDetails.damage = projectileType.Value.damage;
         }
 
 
