@@ -44,9 +44,8 @@ public class EnemyController : MonoBehaviour
     void Start()
     {
         rb = GetComponent<Rigidbody>();
-        // Finds the first object named exactly "Player". If there is none, no behaviour coroutine
-        // starts.
-        playerRef = GameObject.Find("Player");
+        // Finds the first object tagged "Player". If there is none, no behaviour coroutine starts.
+        playerRef = GameObject.FindWithTag("Player");
         if (rb != null && playerRef != null)
         {
             this.health = enemyType.health;

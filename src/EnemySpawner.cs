@@ -23,7 +23,7 @@ public class EnemySpawner : MonoBehaviour
 
     void Start()
     {
-      player = GameObject.Find("Player");
+      player = GameObject.FindWithTag("Player");
       Invoke("SpawnEnemy", UnityEngine.Random.Range(0.1f,1f));
     }
 
