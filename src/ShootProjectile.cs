@@ -34,7 +34,10 @@ public class ShootProjectile : NetworkBehaviour
         base.OnNetworkSpawn();
         projectileAmount.OnValueChanged += (previousValue, newValue) =>
         {
-
+            if (newValue > previousValue)
+                GetComponent<PlayerController>().onShoot.Invoke();
+            else
+                GetComponent<PlayerController>().addAmmo.Invoke();
         };
 
         SetProjectileType(defaultWeapon);
@@ -155,6 +158,7 @@ public class ShootProjectile : NetworkBehaviour
             explosionSound = newType.explosionSound
         };
         projectileType.Value = projectileTypeStruct;
+        weaponName.text = newType.pickupName;
     }
 
     public string GetProjectileType()
