@@ -27,7 +27,7 @@ public class Pickup : NetworkBehaviour
         if(other.gameObject.tag == "Player")
         {
             ShootProjectile projectileType = other.gameObject.GetComponent<ShootProjectile>();
-            if (projectileType.GetProjectileType() != type.name)
+            if (projectileType.GetProjectileType() != type.pickupName)
             {
                 projectileType.SetProjectileType(type);
 
