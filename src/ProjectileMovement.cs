@@ -89,16 +89,15 @@ public class ProjectileMovement : NetworkBehaviour
         if (ammoTypeDetails.shouldFragment)
         {
             PickupType pickupType = ammoTypeDetails.secondarySalvoType;
+            int secondarySalvoCount = ammoTypeDetails.secondarySalvoCount;
             ammoTypeDetails = pickupType;
 
-            for (int i = 0; i < ammoTypeDetails.secondarySalvoCount; i++)
+            for (int i = 0; i < secondarySalvoCount; i++)
             {
                 // The offset is 0.2 to 1 on each axis, so fragments never spawn exactly at the
                 // explosion centre.
                 GameObject fragment = Instantiate(gameObject, rb.transform.position + new Vector3(UnityEngine.Random.Range(0.2f, 1f), UnityEngine.Random.Range(0.2f, 1f), UnityEngine.Random.Range(0.2f, 1f)), Quaternion.Euler(Vector3.forward));
-                // With int bounds, Random.Range(-1, 1) yields only -1 or 0, so the sideways push
-                // never goes in the positive X or Z direction.
-                fragment.GetComponent<Rigidbody>().AddForce(new Vector3(UnityEngine.Random.Range(-1, 1), 1, UnityEngine.Random.Range(-1, 1)) * 5, ForceMode.Impulse);
+                fragment.GetComponent<Rigidbody>().AddForce(new Vector3(UnityEngine.Random.Range(-1f, 1f), 1, UnityEngine.Random.Range(-1f, 1f)) * 5, ForceMode.Impulse);
                 fragment.GetComponent<ProjectileMovement>().isFragment = true;
             }
         }

@@ -63,9 +63,7 @@ public class ShootProjectile : NetworkBehaviour
         projectileMovement.ammoTypeDetails.impulseVelocity = projectileType.Value.impulseVelocity;
         projectileMovement.ammoTypeDetails.secondarySalvoType = projectileType.Value.secondarySalvoType;
         projectileMovement.ammoTypeDetails.shouldFragment = projectileType.Value.shouldFragment;
-        // The initial salvo count is copied into the secondary count field, so fragments use the
-        // primary count rather than secondarySalvoCount.
-        projectileMovement.ammoTypeDetails.secondarySalvoCount = projectileType.Value.initialSalvoCount;
+        projectileMovement.ammoTypeDetails.secondarySalvoCount = projectileType.Value.secondarySalvoCount;
 
         {
             projectileMovement.ammoTypeDetails.explosionSound = projectileType.Value.explosionSound;
@@ -85,7 +83,7 @@ public class ShootProjectile : NetworkBehaviour
                 rotation = rb.transform.rotation;
             else
                 rotation = rb.transform.rotation * Quaternion.Euler(new Vector3(1, UnityEngine.Random.Range(-2f, 2f), 1));
-            Transform projectile = Instantiate(projectilePrefab, rb.transform.position + new Vector3(0, 1.25f, 0) + rb.transform.forward, rb.transform.rotation);
+            Transform projectile = Instantiate(projectilePrefab, rb.transform.position + new Vector3(0, 1.25f, 0) + rb.transform.forward, rotation);
             // Only the first shot of a salvo counts toward the shooter's ammo when destroyed.
             projectile.GetComponent<ProjectileMovement>().isFragment = i > 0;
             projectile.GetComponent<NetworkObject>().Spawn();
