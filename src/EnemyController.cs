@@ -143,9 +143,8 @@ public class EnemyController : MonoBehaviour
     public void UpdateHealth(int damage = 1)
     {
         health -= damage;
-        // Example: with damage 1 taking health from 3 to 2, the score is |3-2|+10 = 11. The
-        // literal 3 ignores enemyType.health.
-        addScore.Invoke(Mathf.Abs(3 - health) + (10 * damage));
+        // Example: with damage 1 taking health from 3 to 2, the score is |3-2|+10 = 11.
+        addScore.Invoke(Mathf.Abs(enemyType.health - health) + (10 * damage));
         UpdateHealthBar();
         if (health <= 0)
         {
