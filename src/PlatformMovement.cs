@@ -42,13 +42,13 @@ public class PlatformMovement : MonoBehaviour
        rb.MovePosition(transform.position + direction * movementSpeed * 0.01f);
 
         if (Vector3.Distance(transform.position, startLocation) >= initialDistance) {
-            isReturn = !isReturn; 
-
             destination = (isReturn) ? destinationReference.transform.position : initialLocation;
             direction = (destination - transform.position).normalized;
 
             startLocation = (isReturn) ? initialLocation : destinationReference.transform.position;
             initialDistance = Vector3.Distance(destination, startLocation);
+
+            isReturn = !isReturn; 
         }
     }
 
