@@ -40,6 +40,7 @@ public class GameManager : NetworkBehaviour
     public override void OnNetworkSpawn()
     {
         base.OnNetworkSpawn();
+        NetworkManager.SceneManager.OnSceneEvent += SceneManager_OnSceneEvent;
     }
 
     private void SceneManager_OnSceneEvent(SceneEvent sceneEvent)
@@ -94,7 +95,9 @@ public class GameManager : NetworkBehaviour
     }
 
     public void SetShouldReset()
-    { }
+    {
+        resetGame = true;
+    }
 
     public void PauseGame()
     {
