@@ -11,6 +11,7 @@ public class PlayerHealth : NetworkBehaviour
 
     public override void OnNetworkSpawn()
     {
+        health.OnValueChanged += OnHealthChanged;
         health.Value = 100;
         respawn = GameObject.Find("ReSpawnPoint").transform;
         Debug.Log("POS INIT: " + transform.position.ToString() + "CLIENT ID: " + NetworkManager.LocalClientId.ToString());
