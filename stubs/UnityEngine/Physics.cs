@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
     }
 
     public class PhysicMaterial : Object
