@@ -12,12 +12,12 @@ public class Round
     public string Text;
     public int Score;
 
-    static string Label(string name)
+    public static string Label(string name)
     {
         return GameObject.Find(name).GetComponent<TMP_Text>().text;
     }
 
-    static void Click(string button)
+    public static void Click(string button)
     {
         GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
     }

@@ -2,6 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Round;
 
 /// <summary>Jobs that need only the engine stand-in: score, colour try, fading, heads-up, animation, materials, ammo label.</summary>
 public class EngineTests : Scene
@@ -58,10 +59,10 @@ public class EngineTests : Scene
         {
             score.text = points;
             headsUp.SetHeadsUpText(false);
-            Assert.Equal(("Game over", tier, "Retry"), (Text("Header"), Text("Text"), Text("PlayText")));
+            Assert.Equal(("Game over", tier, "Retry"), (Label("Header"), Label("Text"), Label("PlayText")));
         }
         headsUp.SetHeadsUpText(true);
-        Assert.Equal(("Arena", "Fight until the time runs out.", "Retry"), (Text("Header"), Text("Text"), Text("PlayText")));
+        Assert.Equal(("Arena", "Fight until the time runs out.", "Retry"), (Label("Header"), Label("Text"), Label("PlayText")));
     }
 
     [Fact]

@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Round;
 using Object = UnityEngine.Object;
 
 /// <summary>Jobs that rest on the joins mended in src/: shooting, projectiles, pickups, enemies, game over, scenes, platform.</summary>
@@ -26,15 +27,15 @@ public class JobTests : Scene
     public void ShootingSpendsAmmoUpToTheMaximumAndTheLabelFollowsTheCount()
     {
         Host();
-        Assert.Equal(("Blaster", "3"), (Text("Weapon"), Text("Ammo")));
+        Assert.Equal(("Blaster", "3"), (Label("Weapon"), Label("Ammo")));
         for (int shot = 0; shot < 4; shot++)
         {
             Input.PressButton("Fire1");
             Engine.Frame();
         }
-        Assert.Equal((3, "0"), (Count("Projectile(Clone)"), Text("Ammo")));
+        Assert.Equal((3, "0"), (Count("Projectile(Clone)"), Label("Ammo")));
         Engine.Run(4f);
-        Assert.Equal((0, "3"), (Count("Projectile(Clone)"), Text("Ammo")));
+        Assert.Equal((0, "3"), (Count("Projectile(Clone)"), Label("Ammo")));
     }
 
     [Fact]
@@ -75,7 +76,7 @@ public class JobTests : Scene
         GameObject player = Host();
         player.transform.position = new Vector3(0, 0, 3);
         Engine.Frame();
-        Assert.Equal("Cluster", Text("Weapon"));
+        Assert.Equal("Cluster", Label("Weapon"));
         Assert.Equal("Pickup", GameObject.Find("One shot audio").GetComponent<AudioSource>().clip.name);
         Engine.Run(9.9f);
         Assert.Null(GameObject.Find("Pickup"));
@@ -98,7 +99,7 @@ public class JobTests : Scene
         enemy.addScore.Invoke(7);
         enemy.targetLockAcquiredEvent.Invoke();
         enemy.onDeathAddTime.Invoke();
-        Assert.Equal(("7", locks + 1, time + 3), (Text("Score"), (int)inverter.Get("targets"), timer.outTime));
+        Assert.Equal(("7", locks + 1, time + 3), (Label("Score"), (int)inverter.Get("targets"), timer.outTime));
         Object.Destroy(enemy.gameObject);
         Engine.Run(0.9f);
         Assert.Equal(2, Count("Enemy(Clone)"));
@@ -135,13 +136,13 @@ public class JobTests : Scene
         float time = timer.outTime;
         GameObject leg = Limb(enemy, "legL").gameObject;
         enemy.UpdateHealth(1);
-        Assert.Equal("11", Text("Score"));
+        Assert.Equal("11", Label("Score"));
         Near(5f / 6, ((Slider)enemy.Get("healthBar")).value);
         Near(0.8f * 5 / 6, ((Renderer)enemy.Get("meshRenderer")).material.color.r);
         Assert.True(leg.GetComponent<Animator>().GetBool("ReceiveHit"));
         enemy.UpdateHealth(5);
         Engine.Frame();
-        Assert.Equal(("167", time + 3), (Text("Score"), timer.outTime));
+        Assert.Equal(("167", time + 3), (Label("Score"), timer.outTime));
         Assert.True(enemy == null && leg != null && leg.transform.parent == null && leg.GetComponent<Rigidbody>() != null);
         Assert.Equal(2, Count("Enemy(Clone)"));
         Engine.Run(3f);
@@ -155,12 +156,12 @@ public class JobTests : Scene
         GameObject.Find("Timer").GetComponent<Timer>().outTime = 1;
         Engine.Run(2.1f);
         GameObject headsUp = GameObject.Find("HeadsUp");
-        Assert.Equal(("Game over", "You didn't even try, did you?", "Retry"), (Text("Header"), Text("Text"), Text("PlayText")));
+        Assert.Equal(("Game over", "You didn't even try, did you?", "Retry"), (Label("Header"), Label("Text"), Label("PlayText")));
         Assert.True(headsUp.GetComponent<Canvas>().enabled && GameObject.Find("StartCamera") != null && Time.timeScale == 0);
         Assert.Contains("Loaded the Arena scene on server-(0).", Log(() => Click("Host")));
         Engine.Frame();
         Assert.True(headsUp == null);
-        Assert.Equal(("Arena", "Play"), (Text("Header"), Text("PlayText")));
+        Assert.Equal(("Arena", "Play"), (Label("Header"), Label("PlayText")));
         Assert.False(NetworkManager.Singleton.IsServer || NetworkManager.Singleton.IsClient);
         Assert.Equal(0f, Time.timeScale);
     }

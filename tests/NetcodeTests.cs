@@ -2,6 +2,7 @@ using Unity.Netcode;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Round;
 
 /// <summary>Jobs that run through the Netcode stand-in: starting, spawning, naming, timer, health, transform authority.</summary>
 public class NetcodeTests : Scene
@@ -63,15 +64,15 @@ public class NetcodeTests : Scene
         Timer timer = GameObject.Find("Timer").GetComponent<Timer>();
         int timeOuts = 0;
         timer.timeOut.AddListener(() => timeOuts++);
-        Assert.Equal("01:00", Text("Timer"));
+        Assert.Equal("01:00", Label("Timer"));
         Engine.Run(1f);
-        Assert.Equal("00:59", Text("Timer"));
+        Assert.Equal("00:59", Label("Timer"));
         timer.AddTime();
         Engine.Run(1f);
-        Assert.Equal("01:01", Text("Timer"));
+        Assert.Equal("01:01", Label("Timer"));
         timer.outTime = 1;
         Engine.Run(1f);
-        Assert.Equal(("00:01", 0), (Text("Timer"), timeOuts));
+        Assert.Equal(("00:01", 0), (Label("Timer"), timeOuts));
         Engine.Run(1f);
         Assert.Equal(1, timeOuts);
     }

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Round;
 
 /// <summary>Jobs that run through the physics stand-in: moving, jumping, falling, zones, gravity fields, detaching limbs.</summary>
 public class PhysicsTests : Scene

@@ -1,10 +1,8 @@
 using System;
 using System.IO;
-using TMPro;
-using Unity.Netcode;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static Round;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -24,16 +22,6 @@ public abstract class Scene
         Engine.Frame();
         Click("Host");
         return GameObject.FindWithTag("Player");
-    }
-
-    protected static void Click(string button)
-    {
-        GameObject.Find(button).GetComponent<Button>().onClick.Invoke();
-    }
-
-    protected static string Text(string label)
-    {
-        return GameObject.Find(label).GetComponent<TMP_Text>().text;
     }
 
     /// <summary>How many active objects bear that name.</summary>
