@@ -97,6 +97,7 @@ public class ProjectileMovement : NetworkBehaviour
                 // The offset is 0.2 to 1 on each axis, so fragments never spawn exactly at the
                 // explosion centre.
                 GameObject fragment = Instantiate(gameObject, rb.transform.position + new Vector3(UnityEngine.Random.Range(0.2f, 1f), UnityEngine.Random.Range(0.2f, 1f), UnityEngine.Random.Range(0.2f, 1f)), Quaternion.Euler(Vector3.forward));
+                fragment.GetComponent<NetworkObject>().Spawn();
                 fragment.GetComponent<Rigidbody>().AddForce(new Vector3(UnityEngine.Random.Range(-1f, 1f), 1, UnityEngine.Random.Range(-1f, 1f)) * 5, ForceMode.Impulse);
                 fragment.GetComponent<ProjectileMovement>().isFragment = true;
             }
@@ -113,9 +114,12 @@ public class ProjectileMovement : NetworkBehaviour
     void ExplosionClientRpc()
     {
         AudioSource.PlayClipAtPoint(ammoTypeDetails.explosionSound, transform.position);
-        explosion = Instantiate(ammoTypeDetails.xplosionParticleFX, rb.transform.position, Quaternion.identity);
-        explosion.GetComponent<NetworkObject>().Spawn();
-        Invoke("DespawnExplosion", 8);
+        if (IsServer)
+        {
+            explosion = Instantiate(ammoTypeDetails.xplosionParticleFX, transform.position, Quaternion.identity);
+            explosion.GetComponent<NetworkObject>().Spawn();
+            Destroy(explosion.gameObject, 8);
+        }
     }
 
     /// <summary>

@@ -68,6 +68,10 @@ public class JobTests : Scene
         }
         Assert.Equal(6, sideways.Count);
         Assert.Contains(sideways, x => x > 1);
+        Engine.Run(3.1f);
+        Assert.Equal(0, Count("fragment"));
+        Engine.Run(8f);
+        Assert.Equal(0, Count("Explosion(Clone)"));
     }
 
     [Fact]

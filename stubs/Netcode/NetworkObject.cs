@@ -75,17 +75,15 @@ namespace Unity.Netcode
         public bool IsServer => NetworkManager != null && NetworkManager.IsServer;
         public bool IsSpawned => NetworkObject != null && NetworkObject.IsSpawned;
 
-        /// <summary>
-        /// The object's owner (the server unless spawned for a client) is this instance's client
-        /// while it runs, spawned or not.
-        /// </summary>
+        public ulong OwnerClientId => NetworkObject.OwnerClientId;
+
+        /// <summary>A spawned object's owner is this instance's client while it runs.</summary>
         public bool IsOwner
         {
             get
             {
                 NetworkManager manager = NetworkManager;
-                ulong owner = NetworkObject != null ? NetworkObject.OwnerClientId : NetworkManager.ServerClientId;
-                return manager != null && (manager.IsServer || manager.IsClient) && owner == manager.LocalClientId;
+                return manager != null && (manager.IsServer || manager.IsClient) && IsSpawned && OwnerClientId == manager.LocalClientId;
             }
         }
 
