@@ -57,9 +57,10 @@ public class ShootProjectile : NetworkBehaviour
     [ServerRpc]
     public void ShootProjectileServerRpc(ServerRpcParams serverRpcParams = default)
     {
-        // These assignments write to the prefab's component, so every later instance of the prefab
-        // inherits these values.
+        // These assignments write to a new details object on the prefab's component, so every later
+        // instance of the prefab inherits these values and earlier ones keep theirs.
         ProjectileMovement projectileMovement = projectilePrefab.GetComponent<ProjectileMovement>();
+        projectileMovement.ammoTypeDetails = ScriptableObject.CreateInstance<PickupType>();
         projectileMovement.ammoTypeDetails.impulseVelocity = projectileType.Value.impulseVelocity;
         projectileMovement.ammoTypeDetails.secondarySalvoType = projectileType.Value.secondarySalvoType;
         projectileMovement.ammoTypeDetails.shouldFragment = projectileType.Value.shouldFragment;

@@ -57,6 +57,8 @@ public class JobTests : Scene
         first.name = "first";
         Assert.True(Vector3.Distance(first.transform.forward, GameObject.Find("Projectile(Clone)").transform.forward) > 0.001f);
         first.name = "Projectile(Clone)";
+        player.GetComponent<ShootProjectile>().SetProjectileType(Arena.Weapon("Blaster", 1));
+        Input.PressButton("Fire1");
         Engine.Run(3.1f);
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
         Assert.True(crate.GetComponent<Rigidbody>().velocity.magnitude > 0);
