@@ -121,6 +121,8 @@ public class ShootProjectile : NetworkBehaviour
         if (_projectileAmount < 0)
             _projectileAmount = 0;
 
+        projectileAmount.Value = _projectileAmount;
+
         // The reply goes only to the client that sent the request.
         ClientRpcParams clientRpcParams = new ClientRpcParams
         {
@@ -135,8 +137,7 @@ public class ShootProjectile : NetworkBehaviour
     [ClientRpc]
     private void UpdateProjectileAmountClientRpc(int _projectileAmount, ClientRpcParams clientRpcParams = default)
     {
-        projectileAmount.Value = _projectileAmount;
-        Debug.Log("Projectile amount: " + projectileAmount.Value);
+        Debug.Log("Projectile amount: " + _projectileAmount);
     }
 
     public void SetProjectileType(PickupType newType)
@@ -156,7 +157,7 @@ public class ShootProjectile : NetworkBehaviour
             xplosionParticleFX = newType.xplosionParticleFX,
             explosionSound = newType.explosionSound
         };
-        projectileType.Value = projectileTypeStruct;
+        if (IsServer) projectileType.Value = projectileTypeStruct;
         weaponName.text = newType.pickupName;
     }
 
