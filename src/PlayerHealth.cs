@@ -12,7 +12,7 @@ public class PlayerHealth : NetworkBehaviour
     public override void OnNetworkSpawn()
     {
         health.OnValueChanged += OnHealthChanged;
-        health.Value = 100;
+        if (IsServer) health.Value = 100;
         respawn = GameObject.Find("ReSpawnPoint").transform;
         Debug.Log("POS INIT: " + transform.position.ToString() + "CLIENT ID: " + NetworkManager.LocalClientId.ToString());
     }
@@ -22,7 +22,7 @@ public class PlayerHealth : NetworkBehaviour
         if(IsOwner) damageServerRpc(NetworkManager.LocalClientId, damage);
     }
 
-    [ServerRpc(RequireOwnership = false)]
+    [ServerRpc]
     public void damageServerRpc(ulong id,int damage)
     {
          Debug.Log("Health: " + health.Value);
@@ -35,7 +35,8 @@ public class PlayerHealth : NetworkBehaviour
             if (IsServer)
             {
                 Debug.Log("SOY SERVERRR");
-                RespawnClientRpc(id);
+                RespawnClientRpc(OwnerClientId);
+                health.Value = 100;
             }
             else
             {

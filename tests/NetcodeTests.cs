@@ -89,7 +89,7 @@ public class NetcodeTests : Scene
         health.health.Value = 10;
         Input.PressKey(KeyCode.Space);
         Engine.Frame();
-        Assert.Equal(0, health.health.Value);
+        Assert.Equal(100, health.health.Value);
         Assert.Equal(GameObject.Find("ReSpawnPoint").transform.position.z, health.transform.position.z);
     }
 
