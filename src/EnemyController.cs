@@ -154,7 +154,7 @@ public class EnemyController : MonoBehaviour
             // until their own despawn timers end.
             transform.DetachChildren();
             addScore.Invoke(100);
-            Destroy(healthBar);
+            Destroy(healthBar.gameObject);
             Destroy(this.gameObject);
         }
         else

@@ -140,7 +140,7 @@ public class JobTests : Scene
         EnemyController enemy = EnemyNearPlayer(Host());
         var timer = GameObject.Find("Timer").GetComponent<Timer>();
         float time = timer.outTime;
-        GameObject leg = Limb(enemy, "legL").gameObject;
+        GameObject leg = Limb(enemy, "legL").gameObject, bar = ((Slider)enemy.Get("healthBar")).gameObject;
         enemy.UpdateHealth(1);
         Assert.Equal("11", Label("Score"));
         Near(5f / 6, ((Slider)enemy.Get("healthBar")).value);
@@ -149,7 +149,7 @@ public class JobTests : Scene
         enemy.UpdateHealth(5);
         Engine.Frame();
         Assert.Equal(("167", time + 3), (Label("Score"), timer.outTime));
-        Assert.True(enemy == null && leg != null && leg.transform.parent == null && leg.GetComponent<Rigidbody>() != null);
+        Assert.True(enemy == null && bar == null && leg != null && leg.transform.parent == null && leg.GetComponent<Rigidbody>() != null);
         Assert.Equal(2, Count("Enemy(Clone)"));
         Engine.Run(3f);
         Assert.Equal(3, Count("Enemy(Clone)"));
