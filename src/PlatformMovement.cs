@@ -41,7 +41,7 @@ public class PlatformMovement : MonoBehaviour
     {
        rb.MovePosition(transform.position + direction * movementSpeed * 0.01f);
 
-        if (Vector3.Distance(transform.position, startLocation) >= initialDistance) {
+        if (destinationReference != null && Vector3.Distance(transform.position, startLocation) >= initialDistance) {
             destination = (isReturn) ? destinationReference.transform.position : initialLocation;
             direction = (destination - transform.position).normalized;
 

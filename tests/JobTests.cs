@@ -207,6 +207,9 @@ public class JobTests : Scene
         var end = new GameObject("End");
         end.transform.position = new Vector3(2.95f, 0, 0);
         platform.AddComponent<PlatformMovement>().Set("destinationReference", end);
+        var still = new GameObject("Still");
+        still.AddComponent<Rigidbody>().isKinematic = true;
+        still.AddComponent<PlatformMovement>();
         float min = 0, max = 0;
         for (int frame = 0; frame < 250; frame++)
         {
@@ -216,5 +219,6 @@ public class JobTests : Scene
         }
         Assert.InRange(min, -0.15f, 0f);
         Assert.InRange(max, 2.95f, 3.05f);
+        Assert.Equal(Vector3.zero, still.transform.position);
     }
 }
