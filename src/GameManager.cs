@@ -163,7 +163,7 @@ public class GameManager : NetworkBehaviour
         // back paused.
         NetworkManager.Singleton.Shutdown(false);
         
-        NetworkManager.SceneManager.LoadScene(levelName, LoadSceneMode.Single);
+        SceneManager.LoadScene(levelName, LoadSceneMode.Single);
 
         PauseGame();
     }
