@@ -77,15 +77,8 @@ namespace Unity.Netcode
 
         public ulong OwnerClientId => NetworkObject.OwnerClientId;
 
-        /// <summary>A spawned object's owner is this instance's client while it runs.</summary>
-        public bool IsOwner
-        {
-            get
-            {
-                NetworkManager manager = NetworkManager;
-                return manager != null && (manager.IsServer || manager.IsClient) && IsSpawned && OwnerClientId == manager.LocalClientId;
-            }
-        }
+        /// <summary>A spawned object's owner is this instance's client (Shutdown despawns all).</summary>
+        public bool IsOwner => IsSpawned && OwnerClientId == NetworkManager.LocalClientId;
 
         public virtual void OnNetworkSpawn()
         {
