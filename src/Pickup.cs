@@ -26,10 +26,10 @@ public class Pickup : NetworkBehaviour
     private void OnTriggerEnter(Collider other) {
         if(other.gameObject.tag == "Player")
         {
-            ShootProjectile projectileType = other.gameObject.GetComponent<ShootProjectile>();
-            if (projectileType.GetProjectileType() != type.pickupName)
+            ShootProjectile shootProjectile = other.gameObject.GetComponent<ShootProjectile>();
+            if (shootProjectile.GetProjectileType() != type.pickupName)
             {
-                projectileType.SetProjectileType(type);
+                shootProjectile.SetProjectileType(type);
 
                 AudioSource.PlayClipAtPoint(pickupSound, transform.position);
 
