@@ -125,7 +125,7 @@ public class PlayerController : NetworkBehaviour
 
             else
             {
-                cameraOrigin.transform.localRotation = Quaternion.Lerp(cameraOrigin.transform.localRotation, Quaternion.Euler(0, 0, 0), 2 * Time.deltaTime);
+                cameraOrigin.transform.localRotation = Quaternion.Lerp(cameraOrigin.transform.localRotation, Quaternion.identity, 2 * Time.deltaTime);
             }
         }
 
