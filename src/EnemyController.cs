@@ -165,7 +165,7 @@ public class EnemyController : MonoBehaviour
 
     void UpdateHealthBar()
     {
-        float percentage = (float)health/(float)enemyType.health;
+        float percentage = (float)health/enemyType.health;
         healthBar.value = percentage;
         meshRenderer.material.color = new Color(enemyDefaultColor.r * percentage, enemyDefaultColor.g * percentage, enemyDefaultColor.b * percentage);
     }

@@ -44,7 +44,7 @@ public class SpawnInfo : NetworkBehaviour
    void SetNameClientRpc(NetworkObjectReference player, string newName)
    {
        Debug.Log("Spawner SetNameClientRpc: " + newName);
-       GameObject p = (GameObject)player;
+       GameObject p = player;
        p.name = newName;
 
    }
