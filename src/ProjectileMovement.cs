@@ -88,9 +88,8 @@ public class ProjectileMovement : NetworkBehaviour
         // this object carries the secondary type.
         if (ammoTypeDetails.shouldFragment)
         {
-            PickupType pickupType = ammoTypeDetails.secondarySalvoType;
             int secondarySalvoCount = ammoTypeDetails.secondarySalvoCount;
-            ammoTypeDetails = pickupType;
+            ammoTypeDetails = ammoTypeDetails.secondarySalvoType;
 
             for (int i = 0; i < secondarySalvoCount; i++)
             {
