@@ -119,18 +119,18 @@ public class EnemyController : MonoBehaviour
             characterAnimator.RaiseHands(true);
             // Any non-Enemy collider within 0.5 counts as ground, so the player counts as well.
             Collider[] hitColliders = Physics.OverlapSphere(rb.transform.position, 0.5f);
-            bool isNotOnFloor = false;
+            bool isOnFloor = false;
 
             foreach (var hitCollider in hitColliders)
             {
                 if (hitCollider.gameObject != null && hitCollider.gameObject.tag != "Enemy")
                 {
-                    isNotOnFloor = true;
+                    isOnFloor = true;
                     break;
                 }
             }
 
-            if (isNotOnFloor)
+            if (isOnFloor)
             {
                 rb.AddForce(Vector3.up * enemyType.jumpForce, ForceMode.Impulse);
             }
